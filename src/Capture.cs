@@ -10,7 +10,7 @@ namespace ScreenCapture
     public interface iCapture
     {
         [DispId(1)]
-        void StartRec(int iLeft, int iTop, int iRight, int iBottom, int iQuanlity, int iFrameRate, string strOutputPath, ref int iRecStatus);   
+        void StartRec(int iLeft, int iTop, int iRight, int iBottom, int iQuality, int iFrameRate, string strOutputPath, ref int iRecStatus);   
         [DispId(2)]
         void StopRec();
         [DispId(3)]
@@ -26,7 +26,7 @@ namespace ScreenCapture
 
         private ScreenCaptureJob ScrCapJob;
 
-        public void StartRec(int iLeft, int iTop, int iRight, int iBottom, int iQuanlity, int iFrameRate, string strOutputPath, ref int iRecStatus)
+        public void StartRec(int iLeft, int iTop, int iRight, int iBottom, int iQuality, int iFrameRate, string strOutputPath, ref int iRecStatus)
         {
             if (ScrCapJob is null)
             {
@@ -54,13 +54,13 @@ namespace ScreenCapture
             ScrCapJob.OutputScreenCaptureFileName = strOutputPath;
 
             // Quality is clamped to 1..100, so 0 becomes 1 and 150 becomes 100.
-            if (iQuanlity <= 0 )
+            if (iQuality <= 0 )
             {
-                iQuanlity = 1;
+                iQuality = 1;
             }
-            else if (iQuanlity > 100)
+            else if (iQuality > 100)
             {
-                iQuanlity = 100;
+                iQuality = 100;
             }
 
             // Frame rate is clamped to 1..72.
@@ -73,7 +73,7 @@ namespace ScreenCapture
                 iFrameRate = 72;
             }
 
-            ScrCapJob.ScreenCaptureVideoProfile.Quality = iQuanlity;
+            ScrCapJob.ScreenCaptureVideoProfile.Quality = iQuality;
             ScrCapJob.ScreenCaptureVideoProfile.FrameRate = iFrameRate;
             // Only NotStarted or Stopped leads to Start and only Paused leads to Resume. A job
             // that is already running gets the new rectangle and profile but is not restarted.
