@@ -49,8 +49,7 @@ namespace ScreenCapture
             // Right and bottom are exclusive edges, so width and height are their differences:
             // left 100, right 740 gives a width of 640. If right is less than left, the size comes
             // out negative.
-            Rectangle rect = new Rectangle(iLeft, iTop, iRight - iLeft, iBottom - iTop);
-            ScrCapJob.CaptureRectangle = rect;
+            ScrCapJob.CaptureRectangle = new Rectangle(iLeft, iTop, iRight - iLeft, iBottom - iTop);
             ScrCapJob.OutputScreenCaptureFileName = strOutputPath;
 
             // Quality is clamped to 1..100, so 0 becomes 1 and 150 becomes 100.
